@@ -1,0 +1,23 @@
+// A small working replacement for YZL.Compress's unpacker. Its own .upk format: an Int32 file count,
+// then for each file a BinaryWriter string path, an Int64 length and the bytes.
+using System.IO;
+using System.Threading.Tasks;
+
+namespace YZL.Compress.Info {
+    public delegate void ProgressDelegate(long all, long now);
+}
+
+namespace YZL.Compress.UPK {
+    using YZL.Compress.Info;
+    public static class UPKFolder {
+        public static Task UnPackFolderAsync(string packPath, string outFolder, ProgressDelegate progress) => Task.Run(() => {
+            using var reader = new BinaryReader(File.OpenRead(packPath));
+            for (int count = reader.ReadInt32(); count > 0; count--) {
+                var path = Path.Combine(outFolder, reader.ReadString());
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, reader.ReadBytes((int)reader.ReadInt64()));
+                progress(reader.BaseStream.Length, reader.BaseStream.Position);
+            }
+        });
+    }
+}
