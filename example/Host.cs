@@ -24,7 +24,7 @@ public static class Host {
         else if (line == "key D")
             Input.held = KeyCode.D;
         else if (line != "wait " + n)
-            return "? click K, key D or wait S\n";
+            return "?\n";
         Engine.Frame(line == "wait " + n ? n : 0);
         Input.held = null;
         return Screen();

@@ -21,7 +21,7 @@ public class GetResources : MonoBehaviour {
         WWW w = new WWW(url);
         print("下载中");
         yield return w;
-        if (w.isDone)
+        if (w.isDone && string.IsNullOrEmpty(w.error))
         {
             byte[] info = w.bytes;
             int length = info.Length;
@@ -41,7 +41,7 @@ public class GetResources : MonoBehaviour {
         }
         else
         {
-            return;
+            sw = fileInfo.Open(FileMode.Truncate);
         }
 
         sw.Write(info, 0, length);

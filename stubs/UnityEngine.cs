@@ -63,10 +63,11 @@ public record WaitForSeconds(float seconds);
 public class WWW {
     Task<byte[]> download;
     public WWW(string url) {
-        download = new HttpClient().GetByteArrayAsync(url).ContinueWith(t => t.IsCompletedSuccessfully ? t.Result : []);
+        download = new HttpClient().GetByteArrayAsync(url);
     }
     public bool isDone => download.IsCompleted;
-    public byte[] bytes => download.Result;
+    public string error => download.IsCompletedSuccessfully ? null : "" + download.Status;
+    public byte[] bytes => download.IsCompletedSuccessfully ? download.Result : [];
 }
 public static class Engine {
     public static Action<string> Build;
@@ -93,22 +94,14 @@ public static class Engine {
     }
     static List<MonoBehaviour> Live() => Scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
     static void Call(MonoBehaviour b, string message) {
-        try {
-            b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(b, null);
-        } catch (TargetInvocationException e) {
-            Console.WriteLine(e.InnerException);
-        }
+        b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(b, null);
     }
     internal static void Step(IEnumerator routine) {
-        try {
-            if (routine.MoveNext()) {
-                int started = frame;
-                float end = Time + ((routine.Current as WaitForSeconds)?.seconds ?? 0);
-                var www = routine.Current as WWW;
-                routines.Add((routine, () => www?.isDone ?? (frame > started && Time >= end)));
-            }
-        } catch (Exception e) {
-            Console.WriteLine(e);
+        if (routine.MoveNext()) {
+            int started = frame;
+            float end = Time + ((routine.Current as WaitForSeconds)?.seconds ?? 0);
+            var www = routine.Current as WWW;
+            routines.Add((routine, () => www?.isDone ?? (frame > started && Time >= end)));
         }
     }
 }

@@ -1,5 +1,5 @@
-// A small working replacement for YZL.Compress's unpacker. Its own .upk format: an Int32 file count,
-// then for each file a BinaryWriter string path, an Int64 length and the bytes.
+// A small working replacement for YZL.Compress's unpacker. Its .upk: an Int32 count, then per file
+// a string path, an Int64 length and the bytes.
 using System.IO;
 using System.Threading.Tasks;
 
@@ -13,7 +13,8 @@ namespace YZL.Compress.UPK {
         public static Task UnPackFolderAsync(string packPath, string outFolder, ProgressDelegate progress) => Task.Run(() => {
             using var reader = new BinaryReader(File.OpenRead(packPath));
             for (int count = reader.ReadInt32(); count > 0; count--) {
-                var path = Path.Combine(outFolder, reader.ReadString());
+                var path = Path.GetFullPath(Path.Combine(outFolder, reader.ReadString()));
+                if (!path.StartsWith(Path.GetFullPath(outFolder))) throw new InvalidDataException(path);
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 File.WriteAllBytes(path, reader.ReadBytes((int)reader.ReadInt64()));
                 progress(reader.BaseStream.Length, reader.BaseStream.Position);

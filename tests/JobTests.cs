@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -83,17 +82,21 @@ public class JobTests {
         byte[] pack = [1, 0, 0, 0, 3, .. "a/b"u8, 3, 0, 0, 0, 0, 0, 0, 0, 7, 8, 9];
         var server = new TcpListener(IPAddress.Loopback, 0);
         server.Start();
+        int served = 0;
         Task.Run(() => {
             while (true)
                 using (var client = server.AcceptTcpClient()) {
                     client.GetStream().Read(new byte[4096]);
-                    client.GetStream().Write([.. "HTTP/1.0 200 OK\r\n\r\n"u8, .. pack]);
+                    client.GetStream().Write([.. served++ < 1 ? "HTTP/1.0 404 Not Found\r\n\r\n"u8 : "HTTP/1.0 200 OK\r\n\r\n"u8, .. pack]);
                 }
         });
-        HttpClient.DefaultProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
+        System.Net.Http.HttpClient.DefaultProxy = new WebProxy("127.0.0.1", ((IPEndPoint)server.LocalEndpoint).Port);
         var assets = Application.dataPath;
         Application.dataPath = Directory.CreateTempSubdirectory().FullName;
         var unpacked = Application.dataPath + "/a/b";
+        Play();
+        Task.Delay(1000).ContinueWith(t => Host.Do("wait 0")).Wait();
+        Assert.Empty(Directory.GetFiles(Application.dataPath));
         Play();
         for (int i = 0; i < 100 && !(File.Exists(unpacked) && File.ReadAllBytes(unpacked).Length == 3); i++)
             Task.Delay(50).ContinueWith(t => Host.Do("wait 0")).Wait();
