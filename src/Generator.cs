@@ -16,7 +16,7 @@ public class Generator : MonoBehaviour {
     public int ProgressIndex = 0;
     public int AllButtonCount;
     public int Steps = 0;
-    public new List<Button> Buttons;
+    public List<Button> Buttons;
     public bool isEndless;
     // Use this for initialization
     void Start() {
@@ -36,8 +36,7 @@ public class Generator : MonoBehaviour {
                     ButtonPre.GetComponent<Button>().IsPressed = true;
                 else
                     ButtonPre.GetComponent<Button>().IsPressed = false;
-                GameObject GO = Instantiate(ButtonPre, Parent.transform) as GameObject;
-                Buttons.Add(GO.GetComponent<Button>());
+                Buttons.Add(Instantiate(ButtonPre, Parent.transform).GetComponent<Button>());
             }
         }
         ProgressIndex = PlayerPrefs.GetInt("地狱进度", 1);
@@ -69,8 +68,6 @@ public class Generator : MonoBehaviour {
             FailLevel.SetActive(true);
         else
             FailLevel.SetActive(false);
-        return;
-
     }
     public void Pass() {
         if (isEndless) {
