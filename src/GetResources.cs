@@ -24,9 +24,8 @@ public class GetResources : MonoBehaviour {
         if (w.isDone && string.IsNullOrEmpty(w.error))
         {
             byte[] info = w.bytes;
-            int length = info.Length;
 
-            CreateModelFile(Application.dataPath, "Resources.upk", info, length);
+            CreateModelFile(Application.dataPath, "Resources.upk", info, info.Length);
             UPKFolder.UnPackFolderAsync(Application.dataPath + "/Resources.upk", Application.dataPath + "/", ShowProgress);
         }
     }
@@ -51,7 +50,6 @@ public class GetResources : MonoBehaviour {
 
     private void ShowProgress(long all, long now)
     {
-        double res1 = (double)now / (double)all;
-        print("当前进度为: " + res1);
+        print("当前进度为: " + (double)now / all);
     }
 }
