@@ -23,7 +23,7 @@ public class StartScene : MonoBehaviour {
     public void OnStartEndless()
     {
         if (PlayerPrefs.GetInt("地狱进度", 1) < 9) {
-            StartCoroutine(NoticeText("未解锁该关卡，请先通过闯关模式第" + (8) + "关"));
+            StartCoroutine(NoticeText("未解锁该关卡，请先通过闯关模式第8关"));
         }
         else
         {
