@@ -38,13 +38,12 @@ public class Button : MonoBehaviour {
             ButtonComponent.image.sprite = OnDisPressedImg;
     }
     public void OnPress() {
-        int i = index;
         IsPressed = !IsPressed;
-        if (i - 1 > -1) {
-            Generator.Buttons[i - 1].IsPressed = !Generator.Buttons[i - 1].IsPressed;
+        if (index - 1 > -1) {
+            Generator.Buttons[index - 1].IsPressed = !Generator.Buttons[index - 1].IsPressed;
         }
-        if (i + 1 < Generator.Buttons.Count) {
-            Generator.Buttons[i + 1].IsPressed = !Generator.Buttons[i + 1].IsPressed;
+        if (index + 1 < Generator.Buttons.Count) {
+            Generator.Buttons[index + 1].IsPressed = !Generator.Buttons[index + 1].IsPressed;
         }
         if (!Generator.isEndless)
             Generator.Steps--;
