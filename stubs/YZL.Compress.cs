@@ -12,9 +12,10 @@ namespace YZL.Compress.UPK {
     public static class UPKFolder {
         public static Task UnPackFolderAsync(string packPath, string outFolder, ProgressDelegate progress) => Task.Run(() => {
             using var reader = new BinaryReader(File.OpenRead(packPath));
+            var folder = Path.GetFullPath(outFolder);
             for (int count = reader.ReadInt32(); count > 0; count--) {
-                var path = Path.GetFullPath(Path.Combine(outFolder, reader.ReadString()));
-                if (!path.StartsWith(Path.GetFullPath(outFolder))) throw new InvalidDataException(path);
+                var path = Path.GetFullPath(Path.Combine(folder, reader.ReadString()));
+                if (!path.StartsWith(folder)) throw new InvalidDataException(path);
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 File.WriteAllBytes(path, reader.ReadBytes((int)reader.ReadInt64()));
                 progress(reader.BaseStream.Length, reader.BaseStream.Position);
